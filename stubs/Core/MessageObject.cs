@@ -11,15 +11,13 @@ namespace Ramco.VW.RT.Web.Core {
         public string Number;
         public string Text;
         public string Method;
-        public string Details;
-        public string Severity;
     }
 
     public class MessageObject : IMessage {
         public List<MessageEntry> Messages { get; } = new List<MessageEntry>();
 
         public void AddMessage(string sNumber, string sText, string sMethod, string sDetails, string sSeverity) {
-            Messages.Add(new MessageEntry { Number = sNumber, Text = sText, Method = sMethod, Details = sDetails, Severity = sSeverity });
+            Messages.Add(new MessageEntry { Number = sNumber, Text = sText, Method = sMethod });
         }
     }
 }

@@ -47,7 +47,7 @@ namespace Ramco.VW.RT.Web.Core {
             IActivityEx oActivity = m_oSessionManager.GetActivity(m_sActivity);
             Dictionary<string, string> dctInputs = new Dictionary<string, string>();
             foreach(DataSource oSource in m_lstSources) {
-                dctInputs[oSource.DataItem] = oActivity.GetILBO(oSource.ILBO).GetControl(oSource.ControlID).GetControlValue(oSource.ViewName);
+                dctInputs[oSource.DataItem] = BoundControl(oActivity, oSource).GetControlValue(oSource.ViewName);
             }
             IDictionary<string, string> dctAnswers = m_oServer.Execute(m_sComponent, m_sService, dctInputs);
             if(dctAnswers == null) {
@@ -57,10 +57,14 @@ namespace Ramco.VW.RT.Web.Core {
             foreach(DataSource oSource in m_lstSources) {
                 string sValue;
                 if(dctAnswers.TryGetValue(oSource.DataItem, out sValue)) {
-                    oActivity.GetILBO(oSource.ILBO).GetControl(oSource.ControlID).SetControlValue(oSource.ViewName, sValue);
+                    BoundControl(oActivity, oSource).SetControlValue(oSource.ViewName, sValue);
                 }
             }
             return true;
+        }
+
+        private static IControl BoundControl(IActivityEx oActivity, DataSource oSource) {
+            return oActivity.GetILBO(oSource.ILBO).GetControl(oSource.ControlID);
         }
     }
 }
