@@ -114,7 +114,7 @@ namespace damntda {
             try {
                 // A name that was never set returns null, not an exception. A null name makes
                 // Hashtable throw ArgumentNullException, which is logged and rethrown.
-                return (object)htContextItems[sContextName];
+                return htContextItems[sContextName];
             }
             catch(Exception e) {
                 FillMessageObject("activity : GetContextValue(sContextName = \"" + sContextName + "\")", "Act0003", e.Message);
@@ -432,7 +432,7 @@ namespace damntda {
         try {
             XmlNode nodeD;
             ISessionManager oSessionManager = (ISessionManager)HttpContext.Current.Session["SessionManager"];
-            IContext oContext = (IContext)oSessionManager.GetContextObject();
+            IContext oContext = oSessionManager.GetContextObject();
             string sctCurrentTask = (string)oContext.GetContextValue("SCT_CURRENT_TASK");
             sTabName.ToLower();
         switch(sTabName) {
@@ -526,11 +526,11 @@ public object GetContextValue(string sContextName) {
             return htContextItems[sContextName];
         }
         if(sContextName == "ICT_PARENTCOMPONENT") {
-            return (object)m_conrvwrt_cctxt_component.GetControlValue("rvwrt_cctxt_component");
+            return m_conrvwrt_cctxt_component.GetControlValue("rvwrt_cctxt_component");
         } else if(sContextName == "ICT_PARENTOU") {
-            return (object)m_conrvwrt_cctxt_ou.GetControlValue("rvwrt_cctxt_ou");
+            return m_conrvwrt_cctxt_ou.GetControlValue("rvwrt_cctxt_ou");
         } else if(sContextName == "ICT_LAUNCHINGOU") {
-            return (object)m_conrvwrt_lctxt_ou.GetControlValue("rvwrt_lctxt_ou");
+            return m_conrvwrt_lctxt_ou.GetControlValue("rvwrt_lctxt_ou");
         }
         return null;
     }
@@ -569,14 +569,14 @@ public void GetScreenData(string sTabName, XmlNode nodeScreenInfo) {
         XmlElement nodeCI;
 
         ISessionManager oSessionManager = (ISessionManager)HttpContext.Current.Session["SessionManager"];
-        IContext oContext = (IContext)oSessionManager.GetContextObject();
+        IContext oContext = oSessionManager.GetContextObject();
         IAuthorizedInfo oAuthorizedInfo = oSessionManager.GetAuthorizedInfoObject();
 
         // An existing "ii" node is reused, and its "dst" attribute and the page status are reset
         // to "0". When no such node exists, a new one is appended to nodeScreenInfo without those
         // resets.
         if(oXMLDoc.SelectSingleNode("trpi/scri/ii") == null) {
-            nodeTI = (XmlElement)oXMLDoc.CreateElement("ii");
+            nodeTI = oXMLDoc.CreateElement("ii");
             nodeScreenInfo.AppendChild(nodeTI);
         } else {
             nodeTI = oXMLDoc.SelectSingleNode("trpi/scri/ii") as XmlElement;
@@ -604,11 +604,11 @@ public void GetScreenData(string sTabName, XmlNode nodeScreenInfo) {
         }
 
         // A new "dti" element is appended on every call, even when one already exists.
-        nodeDTI = (XmlElement)oXMLDoc.CreateElement("dti");
+        nodeDTI = oXMLDoc.CreateElement("dti");
         nodeScreenInfo.AppendChild(nodeDTI);
 
         if(oXMLDoc.SelectSingleNode("trpi/scri/ci") == null) {
-            nodeCI = (XmlElement)oXMLDoc.CreateElement("ci");
+            nodeCI = oXMLDoc.CreateElement("ci");
             nodeScreenInfo.AppendChild(nodeCI);
         } else {
             nodeCI = oXMLDoc.SelectSingleNode("trpi/scri/ci") as XmlElement;
@@ -653,12 +653,12 @@ public void GetTaskData(string sTabName, string sTaskName, XmlNode nodeScreenInf
     XmlDocument oXMLDoc = new XmlDocument();
     try {
         ISessionManager oSessionManager = (ISessionManager)HttpContext.Current.Session["SessionManager"];
-        IContext oContext = (IContext)oSessionManager.GetContextObject();
+        IContext oContext = oSessionManager.GetContextObject();
         XmlDocument oldoc = nodeScreenInfo.OwnerDocument;
         XmlElement nodeCI;
         XmlElement nodeTD;
         if(oldoc.SelectSingleNode("trpi/scri/ci") == null) {
-            nodeCI = (XmlElement)oldoc.CreateElement("ci");
+            nodeCI = oldoc.CreateElement("ci");
             nodeScreenInfo.AppendChild(nodeCI);
         } else {
             nodeCI = oldoc.SelectSingleNode("trpi/scri/ci") as XmlElement;
