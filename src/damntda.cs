@@ -390,14 +390,12 @@ namespace damntda {
     public bool PerformTask(string sControlID, string sEventName, string sEventDetails, out string sTargetURL) {
         sTargetURL = string.Empty;
         try {
-            bool blnExecuteTargetService = false;
             ISessionManager oSessionManager = (ISessionManager)HttpContext.Current.Session["SessionManager"];
             IDataBroker oDataBroker = oSessionManager.GetDataBroker();
             IScreenObjectLauncher oScreenObjectLauncher = oSessionManager.GetScreenObjectLauncher();
             IMessage oMessage = oSessionManager.GetMessageObject();
             IReport oReport = oSessionManager.GetReportManager();
             IContext oContext = oSessionManager.GetContextObject();
-            string strTemp = string.Empty;
             switch(sEventName) {
                 case "edamainsccount1ui" : 
                     // The task type is recorded before the service runs. GetScreenData reads
@@ -507,10 +505,8 @@ public bool PreProcess2() {
 }
 
 public bool PreProcess3() {
-    bool blnPreProcess3 = false;
     try {
-        blnPreProcess3 = true;
-        return blnPreProcess3;
+        return true;
     }
     catch(Exception e) {
         FillMessageObject("damntdamain : PreProcess3()", "ILBO0013", e.Message);
@@ -649,19 +645,16 @@ public void GetScreenData(string sTabName, XmlNode nodeScreenInfo) {
 /// Finds or creates the "ci" node but adds nothing to it for any tab or task.
 /// </summary>
 public void GetTaskData(string sTabName, string sTaskName, XmlNode nodeScreenInfo) {
-    string strDisplayURL = string.Empty;
-    XmlDocument oXMLDoc = new XmlDocument();
     try {
         ISessionManager oSessionManager = (ISessionManager)HttpContext.Current.Session["SessionManager"];
         IContext oContext = oSessionManager.GetContextObject();
-        XmlDocument oldoc = nodeScreenInfo.OwnerDocument;
+        XmlDocument oXMLDoc = nodeScreenInfo.OwnerDocument;
         XmlElement nodeCI;
-        XmlElement nodeTD;
-        if(oldoc.SelectSingleNode("trpi/scri/ci") == null) {
-            nodeCI = oldoc.CreateElement("ci");
+        if(oXMLDoc.SelectSingleNode("trpi/scri/ci") == null) {
+            nodeCI = oXMLDoc.CreateElement("ci");
             nodeScreenInfo.AppendChild(nodeCI);
         } else {
-            nodeCI = oldoc.SelectSingleNode("trpi/scri/ci") as XmlElement;
+            nodeCI = oXMLDoc.SelectSingleNode("trpi/scri/ci") as XmlElement;
         }
 
         sTabName.ToLower();
